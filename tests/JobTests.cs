@@ -24,6 +24,83 @@ public class JobTests {
     static string Text(string name) => Find(name).GetComponent<Text>().text;
 
     [Fact]
+    public void J1_SceneButtonsLoadTheirScenesBehindTheLoadingScreen() {
+        foreach (var (from, button, to) in new[] { ("Menu", "Play", "Level"), ("Menu", "SelectLevel", "Demo"), ("Level", "BacktoMenu", "Menu") }) {
+            Open(from);
+            Scenes.Press(button);
+            Assert.True(Find("Click").GetComponent<AudioSource>().isPlaying);
+            Scenes.Run(0.5f);
+            Assert.True(Find("LoadingScreen"));
+            Assert.Equal(0.4f, Find("LoadingBar").GetComponent<Slider>().value, 3);
+            Scenes.Run(1);
+            Assert.Equal(to, SceneManager.GetActiveScene().name);
+        }
+        foreach (var (button, to) in new[] { ("Restart", "Level"), ("Exit", "Menu") }) {
+            Open("Level");
+            Scenes.Press("Pause");
+            Scenes.Press(button);
+            Assert.Equal(1, Time.timeScale);
+            Assert.False(Find("LoadingScreen"));
+            Scenes.Run(1.5f);
+            Assert.Equal(to, SceneManager.GetActiveScene().name);
+        }
+    }
+
+    [Fact]
+    public void ButtonNamedNoneOfThemOnlyPlaysTheClick() {
+        Open("Menu");
+        Scenes.Press("Sound");
+        Scenes.Run(2);
+        Assert.True(Find("Click").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.False(Find("LoadingScreen"));
+    }
+
+    [Fact]
+    public void J2_PauseFreezesTheCountdownAndResumeLetsItGoOn() {
+        Open("Level");
+        Scenes.Press("Pause");
+        Scenes.Run(3);
+        Assert.Equal("3", Text("CountDown"));
+        Scenes.Press("Resume");
+        Scenes.Run(1);
+        Assert.Equal("2", Text("CountDown"));
+    }
+
+    [Fact]
+    public void J3_SoundChoiceIsShownAndReadBackByTheNextScene() {
+        Open("Menu");
+        Scenes.Press("SoundOff");
+        Assert.True(AudioListener.pause && Find("bgOff") && !Find("bgOn"));
+        Open("Level");
+        Assert.True(AudioListener.pause && Find("SoundOff") && !Find("SoundOn"));
+        Scenes.Press("SoundOn");
+        Assert.Equal(1, PlayerPrefs.GetInt("soundStatus"));
+        Open("Menu");
+        Assert.True(!AudioListener.pause && Find("bgOn") && !Find("bgOff"));
+    }
+
+    [Fact]
+    public void J4_LevelSelectionFadesAndStepsThroughFourPanels() {
+        Open("Demo");
+        Assert.True(Find("Panel0") && Find("Next") && !Find("Previous"));
+        Scenes.Press("Next");
+        Scenes.Run(0.5f);
+        Assert.True(Find("FadeScreen").GetComponent<Animator>().enabled && Find("Panel1") && !Find("Panel0"));
+        Scenes.Run(0.5f);
+        Assert.True(!Find("FadeScreen").GetComponent<Animator>().enabled && Find("Previous"));
+        for (int i = 0; i < 2; i++) {
+            Scenes.Press("Next");
+            Scenes.Run(1);
+        }
+        Assert.True(Find("Panel3") && !Find("Next"));
+        Assert.Equal(3, PlayerPrefs.GetInt("levelIndex"));
+        Scenes.Press("Previous");
+        Scenes.Run(1);
+        Assert.True(Find("Panel2") && !Find("Panel3"));
+    }
+
+    [Fact]
     public void J5_RaceStartsWithTheStoredLevelAndCarAfterTheCountdown() {
         PlayerPrefs.SetInt("levelIndex", 2);
         PlayerPrefs.SetInt("vehicleIndex", 1);
