@@ -133,4 +133,71 @@ public class JobTests {
         Scenes.Run(62.125f);
         Assert.Equal("1:02", Text("Timer"));
     }
+
+    [Fact]
+    public void J7_CrashShowsGameOverAndFiveCheckpointsWin() {
+        Open("Level");
+        Scenes.Press("crash");
+        PlayerLoop.Frame();
+        Assert.True(Find("GameOver") && !Find("HideHUD") && !Find("GameWon"));
+        Open("Level");
+        for (int i = 0; i < 4; i++) Scenes.Press("checkpoint");
+        PlayerLoop.Frame();
+        Assert.True(Find("HideHUD") && !Find("GameWon"));
+        Scenes.Press("checkpoint");
+        PlayerLoop.Frame();
+        Assert.True(Find("GameWon") && !Find("HideHUD") && !Find("GameOver"));
+    }
+
+    [Fact]
+    public void J8_ControlModesShowTheirButtonsAndMoveTheBrake() {
+        Open("Level");
+        var user = Scenes.Find<CarUserControl>();
+        var brake = Find("Brake").transform;
+        Scenes.Press("Tilt");
+        Assert.True(user.useAccel && !Find("Left") && !Find("Right") && !Find("Steer"));
+        Assert.Equal(new Vector3(3, -2, 0), brake.position);
+        Assert.Equal(1, PlayerPrefs.GetInt("MyControl"));
+        Scenes.Press("Arrow");
+        Assert.True(!user.useAccel && Find("Left") && Find("Right") && !Find("Steer"));
+        Assert.Equal(new Vector3(2, -2, 0), brake.position);
+        Assert.Equal(0, PlayerPrefs.GetInt("MyControl"));
+        Scenes.Press("Steering");
+        Assert.True(!user.useAccel && !Find("Left") && Find("Steer"));
+        Assert.Equal(2, PlayerPrefs.GetInt("MyControl"));
+    }
+
+    [Fact]
+    public void ControlIndexOutsideZeroToTwoChangesNothing() {
+        Open("Level");
+        var user = Scenes.Find<CarUserControl>();
+        Find("Tilt").GetComponent<ChangeController>().ChangeControl(3);
+        Assert.True(!user.useAccel && Find("Left") && Find("Right") && !Find("Steer"));
+        Assert.Equal(new Vector3(2, -2, 0), Find("Brake").transform.position);
+    }
+
+    [Fact]
+    public void J9_CameraButtonTogglesTheCloseView() {
+        PlayerPrefs.SetInt("vehicleIndex", 1);
+        Open("Level");
+        var follow = Find("Main Camera").GetComponent<SmoothFollow>();
+        Scenes.Press("Camera");
+        Assert.Same(Find("Car1").transform.FindChild("Look"), follow.target);
+        Assert.Equal((2f, 0f, 100f), (follow.distance, follow.height, follow.rotationDamping));
+        Scenes.Press("Camera");
+        Assert.Same(Find("Car1").transform, follow.target);
+        Assert.Equal((10f, 5f, 1f), (follow.distance, follow.height, follow.rotationDamping));
+    }
+
+    [Fact]
+    public void J10_DriverIKPinsHandsElbowsAndFeet() {
+        Open("Level");
+        var anim = Find("Driver").GetComponent<Animator>();
+        foreach (var goal in new[] { AvatarIKGoal.LeftHand, AvatarIKGoal.RightHand, AvatarIKGoal.LeftFoot, AvatarIKGoal.RightFoot }) {
+            Assert.Equal(Find(goal.ToString()).transform.position, anim.GetIKPosition(goal));
+            Assert.Equal(1, anim.GetIKPositionWeight(goal));
+        }
+        Assert.Equal(Find("LeftElbow").transform.position, anim.GetIKHintPosition(AvatarIKHint.LeftElbow));
+        Assert.Equal(Find("RightElbow").transform.position, anim.GetIKHintPosition(AvatarIKHint.RightElbow));
+    }
 }
