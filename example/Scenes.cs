@@ -64,12 +64,18 @@ public static class Scenes {
 
     static string Shows(GameObject g) {
         string s = g.name;
+        if (g.transform.parent == null && g.transform.position != default) s += " at " + g.transform.position;
         if (g.GetComponent<Text>() is Text text) s += " \"" + text.text + "\"";
         if (g.GetComponent<Slider>() is Slider slider) s += " " + slider.value;
-        if (g.GetComponent<SmoothFollow>() is SmoothFollow follow) s += " following " + follow.target?.name + " at " + follow.distance;
+        if (g.GetComponent<SmoothFollow>() is SmoothFollow follow) s += " following " + follow.target?.name + ", distance " + follow.distance;
         if (g.GetComponent<CarUserControl>() is CarUserControl user) s += " (user control, useAccel " + user.useAccel + ")";
         if (g.GetComponent<AudioSource>() is { isPlaying: true } || g.GetComponent<Animation>() is { isPlaying: true }) s += " (playing)";
-        if (g.GetComponent<Animator>() is { enabled: true }) s += " (animating)";
+        if (g.GetComponent<Animator>() is { enabled: true } animator) {
+            s += !g.GetComponent<IKController>() ? " (animating)" : " (IK weight " + animator.GetIKPositionWeight(AvatarIKGoal.LeftHand)
+                + ": hands " + animator.GetIKPosition(AvatarIKGoal.LeftHand) + animator.GetIKPosition(AvatarIKGoal.RightHand)
+                + ", elbows " + animator.GetIKHintPosition(AvatarIKHint.LeftElbow) + animator.GetIKHintPosition(AvatarIKHint.RightElbow)
+                + ", feet " + animator.GetIKPosition(AvatarIKGoal.LeftFoot) + animator.GetIKPosition(AvatarIKGoal.RightFoot) + ")";
+        }
         return g.transform.parent == null || s != g.name ? s : null;
     }
 
