@@ -14,8 +14,8 @@ public class GoogleAdmobUniversal : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		// The rewarded video object is shared, so handlers are attached once here and ReloadAd
-		// only requests.
+		// The rewarded video object is shared, so handlers are attached here, removed in OnDestroy,
+		// and ReloadAd only requests.
 		rewardBasedVideoAd = RewardBasedVideoAd.Instance;
 
 		rewardBasedVideoAd.OnAdLoaded += this.HandleOnAdLoaded;
@@ -28,6 +28,14 @@ public class GoogleAdmobUniversal : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
+	}
+
+	// The shared video outlives this scene, so a destroyed menu's handlers must not stay on it.
+	void OnDestroy () {
+		rewardBasedVideoAd.OnAdLoaded -= this.HandleOnAdLoaded;
+		rewardBasedVideoAd.OnAdClosed -= this.HandleOnAdClosed;
+		rewardBasedVideoAd.OnAdFailedToLoad	-= this.HandleOnAdFailedToLoad;
+		rewardBasedVideoAd.OnAdRewarded -= this.HandleOnAdRewarded;
 	}
 
 	public void ShowVideoAdAdmob(){

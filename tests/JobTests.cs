@@ -200,4 +200,44 @@ public class JobTests {
         Assert.Equal(Find("LeftElbow").transform.position, anim.GetIKHintPosition(AvatarIKHint.LeftElbow));
         Assert.Equal(Find("RightElbow").transform.position, anim.GetIKHintPosition(AvatarIKHint.RightElbow));
     }
+
+    [Fact]
+    public void J11_InterstitialIsShownAsSoonAsItLoads() {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        Open("Level");
+        Console.SetOut(console);
+        Assert.Contains("Interstitial ad interstitial-unit shown", output.ToString());
+    }
+
+    [Fact]
+    public void J12_RewardedVideoAddsMoneyAndReloadsFiveSecondsAfterClosing() {
+        PlayerPrefs.SetInt("myMoney", 0);
+        Open("Menu");
+        Scenes.Press("Video");
+        Assert.Equal("500", Text("MoneyText"));
+        Assert.True(Find("RewardedMessage").GetComponent<Animation>().isPlaying);
+        Scenes.Run(4.875f);
+        Scenes.Press("Video");
+        Assert.Equal(500, PlayerPrefs.GetInt("myMoney"));
+        PlayerLoop.Frame();
+        Scenes.Press("Video");
+        Assert.Equal(1000, PlayerPrefs.GetInt("myMoney"));
+        Assert.Equal("1000", Text("MoneyText"));
+    }
+
+    [Fact]
+    public void VideoPressedWhileNothingIsLoadedDoesNothingAndAFailedLoadIsRequestedAgain() {
+        Time.timeScale = 1;
+        Scenes.Open("Menu");
+        var video = Scenes.Find<GoogleAdmobUniversal>();
+        video.AndroidVideoAdUnit = "";
+        PlayerLoop.Frame();
+        Scenes.Press("Video");
+        Assert.Equal("0", Text("MoneyText"));
+        video.AndroidVideoAdUnit = "rewarded-video-unit";
+        Scenes.Run(5);
+        Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
+    }
 }
