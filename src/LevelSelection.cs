@@ -19,8 +19,8 @@ public class LevelSelection : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Next is hidden at index 3 and Previous at 0, so i stays within 0..3. The levels array needs
-    /// at least four entries.
+    /// Next is hidden at index 3 and Previous at 0, and a swap stops there, so i stays within 0..3.
+    /// The levels array needs at least four entries.
     /// </summary>
     void Update() {
         if (i == 0) {
@@ -54,7 +54,9 @@ public class LevelSelection : MonoBehaviour {
         // The panels swap 0.5 s into the fade, and the animator is turned off 0.5 s later.
         yield return new WaitForSeconds(0.5f);
         levels[i].gameObject.SetActive(false);
-        i++;
+        if (i < 3) {
+            i++;
+        }
         levels[i].gameObject.SetActive(true);
         yield return new WaitForSeconds(0.5f);
         fadeScreen.GetComponent<Animator>().enabled = false;
@@ -64,7 +66,9 @@ public class LevelSelection : MonoBehaviour {
     IEnumerator TimedObjectP() {
         yield return new WaitForSeconds(0.5f);
         levels[i].gameObject.SetActive(false);
-        i--;
+        if (i > 0) {
+            i--;
+        }
         levels[i].gameObject.SetActive(true);
         yield return new WaitForSeconds(0.5f);
         fadeScreen.GetComponent<Animator>().enabled = false;
