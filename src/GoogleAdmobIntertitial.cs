@@ -20,7 +20,11 @@ public class GoogleAdmobIntertitial : MonoBehaviour {
 
 	public void RequestInterstitial()
 	{
+#if UNITY_IOS
+		string adUnitId =  IphoneIntertitialAdUnit;
+#else
 		string adUnitId =  AndroidIntertitialAdUnit;
+#endif
 		// Each call builds a new ad object and attaches the handlers to it, so handlers never
 		// stack on one instance.
 		this.interstitial = new InterstitialAd(adUnitId);
