@@ -89,14 +89,23 @@ public class JobTests {
         Assert.True(Find("FadeScreen").GetComponent<Animator>().enabled && Find("Panel1") && !Find("Panel0"));
         Scenes.Run(0.5f);
         Assert.True(!Find("FadeScreen").GetComponent<Animator>().enabled && Find("Previous"));
-        // A second press before the first fade swaps stops at the last panel, and at the first.
-        foreach (var (press, panel) in new[] { ("Next", 2), ("Next", 3), ("Previous", 2), ("Previous", 1), ("Previous", 0) }) {
-            Scenes.Press(press);
-            if (panel % 3 == 0) Scenes.Press(press);
-            Scenes.Run(1);
-            Assert.True(Find("Panel" + panel) && Find("Panel" + (panel + 1)) == null);
-        }
-        Assert.True(!Find("Previous") && PlayerPrefs.GetInt("levelIndex") == 0);
+        Scenes.Press("Next");
+        Scenes.Run(1);
+        // A second press before the fade swaps stops at the last panel, and at the first.
+        Scenes.Press("Next");
+        Scenes.Press("Next");
+        Scenes.Run(1);
+        Assert.True(Find("Panel3") && !Find("Next"));
+        Assert.Equal(3, PlayerPrefs.GetInt("levelIndex"));
+        Scenes.Press("Previous");
+        Scenes.Run(1);
+        Assert.True(Find("Panel2") && !Find("Panel3"));
+        Scenes.Press("Previous");
+        Scenes.Run(1);
+        Scenes.Press("Previous");
+        Scenes.Press("Previous");
+        Scenes.Run(1);
+        Assert.True(Find("Panel0") && !Find("Panel1") && !Find("Previous"));
     }
 
     [Fact]
