@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine_UI=UnityEngine.UI;
+using UnityEngine.UI;
 using UnityStandardAssets.Utility;
 using UnityStandardAssets.Vehicles.Car;
 
@@ -13,13 +13,13 @@ public class GameController : MonoBehaviour {
     public GameObject soundOff;
     public GameObject BGM;
     public AudioSource countDownSound,goSound;
-    public UnityEngine_UI.Text countDown;
+    public Text countDown;
     public GameObject timer;
     int timeLeft = 3;
     int isize;
     bool waitactive;
 
-    public UnityEngine_UI.Slider healthSlider;
+    public Slider healthSlider;
     public GameObject[] vehicles;
     public GameObject[] levels;
     public int vehicleIndex;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine_UI=UnityEngine.UI;
+using UnityEngine.UI;
 
 /// <summary>
 /// Steps through level panels 0–3 with a fade between them. The current index is saved as

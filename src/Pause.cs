@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
-using UnityEngine_UI=UnityEngine.UI;
+using UnityEngine.UI;
 
 /// <summary>
 /// Shared button handler: the GameObject's name picks Restart, Exit, Play, BacktoMenu or
@@ -97,7 +97,7 @@ public class Pause : MonoBehaviour, IPointerDownHandler {
             // Progress runs from 0 to 1. The bar is updated each frame until the load finishes and
             // the new scene replaces this one.
             float progress = operation.progress;
-            loadingBar.gameObject.GetComponent<UnityEngine_UI.Slider>().value = progress;
+            loadingBar.gameObject.GetComponent<Slider>().value = progress;
             yield return null;
         }
         StopCoroutine(LoadSceneAsynchronously());

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine_UI=UnityEngine.UI;
+using UnityEngine.UI;
 
 /// <summary>
 /// Counts the race time. It is off in the scene until GameController turns it on at GO, then shows
@@ -10,6 +10,6 @@ public class Timer : MonoBehaviour {
 
 	void Update () {
         raceTime += Time.deltaTime;
-        GetComponent<UnityEngine_UI.Text>().text = (int)raceTime / 60 + ":" + ((int)raceTime % 60).ToString("00");
+        GetComponent<Text>().text = (int)raceTime / 60 + ":" + ((int)raceTime % 60).ToString("00");
 	}
 }
