@@ -52,7 +52,7 @@ public class ChangeController : MonoBehaviour, IPointerDownHandler {
                 newTarget.GetComponent<UnityStandardAssets.Vehicles.Car.CarUserControl>().useAccel = true;
                 // Tilt hides the arrow buttons and moves brake into the right button's place. The
                 // other modes put it back at orgBrakePosition.
-                brakeButton.transform.position = new Vector3(rightButton.transform.position.x, rightButton.transform.position.y, rightButton.transform.position.z);
+                brakeButton.transform.position = rightButton.transform.position;
                 break;
             case 2:
                 leftButton.gameObject.SetActive(false);

@@ -73,8 +73,7 @@ public class GoogleAdmobUniversal : MonoBehaviour {
 	}
 
 	void ReloadAd(){
-		string adUnitId =  AndroidVideoAdUnit;
-		this.rewardBasedVideoAd.LoadAd(new AdRequest.Builder().Build(), adUnitId);
+		this.rewardBasedVideoAd.LoadAd(new AdRequest.Builder().Build(), AndroidVideoAdUnit);
 	}
 
 

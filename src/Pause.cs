@@ -96,8 +96,7 @@ public class Pause : MonoBehaviour, IPointerDownHandler {
         while(!operation.isDone) {
             // Progress runs from 0 to 1. The bar is updated each frame until the load finishes and
             // the new scene replaces this one.
-            float progress = operation.progress;
-            loadingBar.gameObject.GetComponent<Slider>().value = progress;
+            loadingBar.gameObject.GetComponent<Slider>().value = operation.progress;
             yield return null;
         }
         StopCoroutine(LoadSceneAsynchronously());
