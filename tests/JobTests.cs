@@ -24,7 +24,7 @@ public class JobTests {
     static string Text(string name) => Find(name).GetComponent<Text>().text;
 
     [Fact]
-    public void J1_SceneButtonsLoadTheirScenesBehindTheLoadingScreen() {
+    public void SceneButtonsLoadTheirScenesBehindTheLoadingScreen() {
         foreach (var (from, button, to) in new[] { ("Menu", "Play", "Level"), ("Menu", "SelectLevel", "Demo"), ("Level", "BacktoMenu", "Menu") }) {
             Open(from);
             Scenes.Press(button);
@@ -57,7 +57,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J2_PauseFreezesTheCountdownAndResumeLetsItGoOn() {
+    public void PauseFreezesTheCountdownAndResumeLetsItGoOn() {
         Open("Level");
         Scenes.Press("Pause");
         Scenes.Run(3);
@@ -68,7 +68,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J3_SoundChoiceIsShownAndReadBackByTheNextScene() {
+    public void SoundChoiceIsShownAndReadBackByTheNextScene() {
         Open("Menu");
         Scenes.Press("SoundOff");
         Assert.True(AudioListener.pause && Find("bgOff") && !Find("bgOn"));
@@ -81,7 +81,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J4_LevelSelectionFadesAndStepsThroughFourPanels() {
+    public void LevelSelectionFadesAndStepsThroughFourPanels() {
         Open("Demo");
         Assert.True(Find("Panel0") && Find("Next") && !Find("Previous"));
         Scenes.Press("Next");
@@ -109,7 +109,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J5_RaceStartsWithTheStoredLevelAndCarAfterTheCountdown() {
+    public void RaceStartsWithTheStoredLevelAndCarAfterTheCountdown() {
         PlayerPrefs.SetInt("levelIndex", 2);
         PlayerPrefs.SetInt("vehicleIndex", 1);
         Open("Level");
@@ -134,7 +134,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J6_TimerCountsFromGo() {
+    public void TimerCountsFromGo() {
         Open("Level");
         Scenes.Run(2.875f);
         Assert.False(Find("Timer").GetComponent<Timer>().enabled);
@@ -143,7 +143,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J7_CrashShowsGameOverAndFiveCheckpointsWin() {
+    public void CrashShowsGameOverAndFiveCheckpointsWin() {
         Open("Level");
         Scenes.Press("crash");
         PlayerLoop.Frame();
@@ -158,7 +158,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J8_ControlModesShowTheirButtonsAndMoveTheBrake() {
+    public void ControlModesShowTheirButtonsAndMoveTheBrake() {
         Open("Level");
         var user = Scenes.Find<CarUserControl>();
         var brake = Find("Brake").transform;
@@ -185,7 +185,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J9_CameraButtonTogglesTheCloseView() {
+    public void CameraButtonTogglesTheCloseView() {
         PlayerPrefs.SetInt("vehicleIndex", 1);
         Open("Level");
         var follow = Find("Main Camera").GetComponent<SmoothFollow>();
@@ -198,7 +198,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J10_DriverIKPinsHandsElbowsAndFeet() {
+    public void DriverIKPinsHandsElbowsAndFeet() {
         Open("Level");
         var anim = Find("Driver").GetComponent<Animator>();
         foreach (var goal in new[] { AvatarIKGoal.LeftHand, AvatarIKGoal.RightHand, AvatarIKGoal.LeftFoot, AvatarIKGoal.RightFoot }) {
@@ -210,7 +210,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J11_InterstitialIsShownAsSoonAsItLoads() {
+    public void InterstitialIsShownAsSoonAsItLoads() {
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
@@ -220,7 +220,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J12_RewardedVideoAddsMoneyAndReloadsFiveSecondsAfterClosing() {
+    public void RewardedVideoAddsMoneyAndReloadsFiveSecondsAfterClosing() {
         PlayerPrefs.SetInt("myMoney", 0);
         Open("Menu");
         Scenes.Press("Video");
