@@ -30,7 +30,7 @@ public class GameController : MonoBehaviour {
     public GameObject gameWon;
     public GameObject hideHUD;
 
-    GameObject g;
+    GameObject playerVehicle;
 
 	void Awake () {
         // "check" is reset for each scene. Update shows the win screen once it reaches 5.
@@ -58,20 +58,20 @@ public class GameController : MonoBehaviour {
         HUD.SetActive(false);
         StartCoroutine(DoCount());
         vehicleIndex = PlayerPrefs.GetInt("vehicleIndex");
-        g = vehicles[vehicleIndex].gameObject;
-        smoothFollow.target = g.transform;
+        playerVehicle = vehicles[vehicleIndex].gameObject;
+        smoothFollow.target = playerVehicle.transform;
         // Must be set before any control button is pressed, because ChangeController reads this
         // static.
-        ChangeController.newTarget = g.transform;
-        g.SetActive(true);
+        ChangeController.newTarget = playerVehicle.transform;
+        playerVehicle.SetActive(true);
         // The player's car gets user control and loses its AI and waypoint components. Its child
         // at index 5 is destroyed, so the prefab's child order must keep that child there.
-        g.AddComponent<CarUserControl>();
-        g.GetComponent<CarController>().healthSlider = healthSlider;
-        Camera.main.transform.position = g.transform.position;
-        Destroy(g.GetComponent<CarAIControl>());
-        Destroy(g.GetComponent<WaypointProgressTracker>());
-        Destroy(g.transform.GetChild(5).gameObject);
+        playerVehicle.AddComponent<CarUserControl>();
+        playerVehicle.GetComponent<CarController>().healthSlider = healthSlider;
+        Camera.main.transform.position = playerVehicle.transform.position;
+        Destroy(playerVehicle.GetComponent<CarAIControl>());
+        Destroy(playerVehicle.GetComponent<WaypointProgressTracker>());
+        Destroy(playerVehicle.transform.GetChild(5).gameObject);
 	}
 	
 	
@@ -81,7 +81,7 @@ public class GameController : MonoBehaviour {
                 countDown.fontSize = countDown.fontSize + 5;
                 isize++;
         }
-        if (g.GetComponent<CarController>().gameOver)
+        if (playerVehicle.GetComponent<CarController>().gameOver)
         {
             gameOver.SetActive(true);
             hideHUD.SetActive(false);
